@@ -5,7 +5,7 @@ namespace ThinkKeyboardAddin
 	using System.Xml.Serialization;  
 	using Keyboard_Core;
 	using ThinkKeyboardAddin.PayloadTypes;
-	using Lenovo.CertificateValidation;
+	using Evritra.CertificateValidation;
 
 	/// <summary>
 	/// Holds one process-wide instance. It matches a connected HID keyboard against the machine
@@ -95,7 +95,7 @@ namespace ThinkKeyboardAddin
 				tpkbd.SetHidUsage = _hidKbdMachine.SetBacklightSetting.Usage;
 				// The integer result is cast straight to ErrorCodeType, so its numeric codes must
 				// match that enum.
-				returnValue = (ErrorCodeType)_kbdControl.GetKeyboardBackLightStatus(out nStatus, tpkbd);				
+				returnValue = (ErrorCodeType)_kbdControl.GetKeyboardBackLightStatus(ref nStatus, tpkbd);				
 			}
 			catch (Exception)
 			{

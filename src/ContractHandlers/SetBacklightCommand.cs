@@ -1,5 +1,5 @@
 using Evritra.VantageService.Utilities.Contract;
-using Evritra.VantageService.Utilities;
+using SerializeUtil = Evritra.VantageService.Utilities.SerializeUtil;
 using ThinkKeyboardAddin.PayloadTypes;
 using ThinkKeyboardAddin.Entry.Dispatcher;
 using Keyboard_Core;

@@ -2,16 +2,16 @@ namespace ThinkKeyboardAddin.Entry
 {
     using System;
     using System.ComponentModel.Composition;
-    using Lenovo.VantageService.Utilities;
-    using Lenovo.VantageService.Utilities.Addin;
-    using Lenovo.VantageService.Utilities.Contract;
-    using Lenovo.VantageService.Utilities.EventHub.EventArgs;
+    using Evritra.VantageService.Utilities;
+    using Evritra.VantageService.Utilities.Addin;
+    using Evritra.VantageService.Utilities.Contract;
+    using Evritra.VantageService.Utilities.EventHub.EventArgs;
     using ThinkKeyboardAddin.Entry.Dispatcher;
 
     /// <summary>
     /// Exported through MEF as the host's add-in contract, which is how the host finds this class.
     /// </summary>
-    [Export(typeof(Lenovo.Vantage.Addin.IAddin))]
+    [Export(typeof(Evritra.Vantage.Addin.IAddin))]
     public class AddinEntry : AddinBase
     {
 

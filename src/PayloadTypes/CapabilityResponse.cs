@@ -1,6 +1,6 @@
 namespace ThinkKeyboardAddin.PayloadTypes
 {
-    using Lenovo.VantageService.Utilities.SerializeUtil;
+    using Evritra.VantageService.Utilities.SerializeUtil;
     using Newtonsoft.Json;
     using System.Collections.Generic;
     using System.Xml.Serialization;

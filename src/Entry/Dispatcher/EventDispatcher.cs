@@ -1,7 +1,7 @@
 namespace ThinkKeyboardAddin.Entry.Dispatcher
 {
-    using Lenovo.VantageService.Utilities.Contract;
-    using Lenovo.VantageService.Utilities.EventHub.EventArgs;
+    using Evritra.VantageService.Utilities.Contract;
+    using Evritra.VantageService.Utilities.EventHub.EventArgs;
 
     /// <summary>
     /// Every handler here is empty, so all host events are accepted and ignored. The keyboard
