@@ -37,18 +37,12 @@ namespace Keyboard_Core
         private static int _monitorUsers;
         private static int _monitorGeneration;
 
-        private static string DeviceFile
-        {
-            get
-            {
-                string assembly = new Uri(typeof(KeyboardControl).Assembly.CodeBase).LocalPath;
-                return Path.Combine(Path.GetDirectoryName(assembly), "KeyboardDevice.txt");
-            }
-        }
+        private const int DefaultLevel = 2;
+        private static readonly string DeviceFile = Path.Combine(Path.GetDirectoryName(new Uri(typeof(KeyboardControl).Assembly.CodeBase).LocalPath), "KeyboardDevice.txt");
 
         public int GetKeyboardBackLightLevel(ref int level)
         {
-            level = ReadValue(ReadDevice(), LevelKey, 2);
+            level = ReadValue(ReadDevice(), LevelKey, DefaultLevel);
             return level == 0 ? 1 : 0;
         }
 
@@ -152,7 +146,7 @@ namespace Keyboard_Core
             result = 0;
             if (keyboard == null)
             {
-                if (ReadValue(device, LevelKey, 2) != 0)
+                if (ReadValue(device, LevelKey, DefaultLevel) != 0)
                     return StatusKey;
                 result = 1;
                 return null;
