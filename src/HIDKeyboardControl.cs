@@ -120,11 +120,13 @@ namespace ThinkKeyboardAddin
 
 			// The level comes from the config file, not from the device. It is matched to a
 			// BacklightMaxLevelType name without regard to case, and the enum's number is
-			// reported. A missing or empty Level returns InvalidOption with level 0.
+			// reported. A missing or empty Level, or a keyboard that another request's Initialize
+			// has just cleared, returns InvalidOption with level 0.
 			BacklightMaxLevelType kbLevel = BacklightMaxLevelType.NoCapability;
-			if (_hidKbdMachine.Level != null && !string.IsNullOrEmpty(_hidKbdMachine.Level))
+			HIDKbdMachine hidKbdMachine = _hidKbdMachine;
+			if (hidKbdMachine != null && !string.IsNullOrEmpty(hidKbdMachine.Level))
 			{
-				kbLevel = (BacklightMaxLevelType)Enum.Parse(typeof(BacklightMaxLevelType), _hidKbdMachine.Level, true);
+				kbLevel = (BacklightMaxLevelType)Enum.Parse(typeof(BacklightMaxLevelType), hidKbdMachine.Level, true);
 				level = (int)kbLevel;
 				returnValue = ErrorCodeType.Success;
 			}

@@ -186,7 +186,7 @@ namespace ThinkKeyboardAddin.Tests
         }
 
         [Fact]
-        public void Watch_CancelledOrWithoutDuration_AnswersAnEmptyPayload()
+        public async Task Watch_CancelledOrWithoutDuration_AnswersAnEmptyPayload()
         {
             Device("BacklightLevel=2\nBacklightStatus=1\n");
 
@@ -195,6 +195,20 @@ namespace ThinkKeyboardAddin.Tests
 
             Assert.Equal(string.Empty, cancelled.Payload);
             Assert.Equal(string.Empty, noDuration.Payload);
+
+            // A five-minute watch outlasts a quiet minute, and its cancel stops the device's monitor.
+            ManualResetEvent cancel = new ManualResetEvent(false);
+            Task<Response> watch = Task.Run(() => Send("Get-BacklightOnSystemChange", Settings("IntermediateResponseDuration", "00:05:00"), cancel));
+            Assert.NotSame(watch, await Task.WhenAny(watch, Task.Delay(61000)));
+            cancel.Set();
+            Assert.Equal(string.Empty, (await watch).Payload);
+            await Task.Delay(300);
+            using (EventWaitHandle changed = new EventWaitHandle(false, EventResetMode.AutoReset, "Lnv_Backlight_StatusChanged"))
+            {
+                changed.WaitOne(0);
+                Device("BacklightLevel=2\nBacklightStatus=2\n");
+                Assert.False(changed.WaitOne(500));
+            }
         }
 
         [Fact]

@@ -48,10 +48,18 @@ namespace ThinkKeyboardAddin.ContractHandlers
                             // The token's wait handle is signalled once Duration elapses, e.g.
                             // "00:05:00" ends the watch after five minutes.
                             var timeoutHandle = new CancellationTokenSource(Duration);
-                            WaitForBacklightChange(progressCallback, cancelEvent, bLhandle, timeoutHandle.Token.WaitHandle, ref response);
-                            // Cancel throws past this line, so in that case the monitor is not
-                            // stopped here.
-                            kctrl.StopBackgroundMonitor();
+                            try
+                            {
+                                WaitForBacklightChange(progressCallback, cancelEvent, bLhandle, timeoutHandle.Token.WaitHandle, ref response);
+                            }
+                            finally
+                            {
+                                // Also reached when a cancel throws, so the monitor stops and the
+                                // handles are released however the watch ends.
+                                kctrl.StopBackgroundMonitor();
+                                bLhandle.Dispose();
+                                timeoutHandle.Dispose();
+                            }
                         }
                     }
                     else
@@ -81,8 +89,8 @@ namespace ThinkKeyboardAddin.ContractHandlers
                 WaitHandle[] waitHandles = new WaitHandle[] { cancelEventHandle, backlightHandle, timeoutHandle };
                 while (true)
                 {
-                    // Each wait is capped at 60 seconds; 0x102 is WaitTimeout and ends the loop,
-                    // so the watch lasts at most about a minute without a signal.
+                    // Each wait is capped at 60 seconds; 0x102 is WaitTimeout and just waits again,
+                    // so only the duration's own handle ends the watch.
                     var val = WaitHandle.WaitAny(waitHandles, 60000);
                     if (val == 0)
                     {
@@ -98,8 +106,8 @@ namespace ThinkKeyboardAddin.ContractHandlers
                         progressCallback?.Invoke(response);
                         continue;
                     }
-                    // Stop listening, if requested duration elapsed or event is closed
-                    else if (val == 2 || val == 0x102)
+                    // Stop listening, if requested duration elapsed
+                    else if (val == 2)
                     {
                         break;
                     }
