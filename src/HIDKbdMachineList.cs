@@ -35,7 +35,7 @@ public class HIDKbdMachine
 
 	private string productIdField;
 
-	private string biosPrefixField;
+	private string biosIdField;
 	private string levelField;
 
 	[System.Xml.Serialization.XmlElementAttribute("SetBacklightSetting", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
@@ -69,8 +69,8 @@ public class HIDKbdMachine
 	[System.Xml.Serialization.XmlAttributeAttribute()]
 	public string BIOSId
 	{
-		get { return this.biosPrefixField; }
-		set { this.biosPrefixField = value; }
+		get { return this.biosIdField; }
+		set { this.biosIdField = value; }
 	}
 
 	[System.Xml.Serialization.XmlAttributeAttribute()]
