@@ -40,7 +40,7 @@ namespace ThinkKeyboardAddin.ContractHandlers
                                 throw new ArgumentNullException();
                             // The named system event is shared across processes. Auto-reset means
                             // each signal wakes a single waiter.
-                            EventWaitHandle bLhandle = new EventWaitHandle(false, EventResetMode.AutoReset, "Lnv_Backlight_StatusChanged");
+                            EventWaitHandle backlightHandle = new EventWaitHandle(false, EventResetMode.AutoReset, "Lnv_Backlight_StatusChanged");
                            
                             KeyboardControl kctrl = new KeyboardControl();
                             // Calling this function makes the notifier start monitoring thread 
@@ -50,14 +50,14 @@ namespace ThinkKeyboardAddin.ContractHandlers
                             var timeoutHandle = new CancellationTokenSource(Duration);
                             try
                             {
-                                WaitForBacklightChange(progressCallback, cancelEvent, bLhandle, timeoutHandle.Token.WaitHandle, ref response);
+                                WaitForBacklightChange(progressCallback, cancelEvent, backlightHandle, timeoutHandle.Token.WaitHandle, ref response);
                             }
                             finally
                             {
                                 // Also reached when a cancel throws, so the monitor stops and the
                                 // handles are released however the watch ends.
                                 kctrl.StopBackgroundMonitor();
-                                bLhandle.Dispose();
+                                backlightHandle.Dispose();
                                 timeoutHandle.Dispose();
                             }
                         }
