@@ -21,7 +21,7 @@ namespace ThinkKeyboardAddin.ContractHandlers
             try
             {
                 CapabilityList capabilityList = new CapabilityList();
-                Capability capability = new Capability();
+                Capability capability;
                 bool ret = GetBacklightCapability(out capability);
                 if (ret)
                 {
