@@ -22,7 +22,7 @@ namespace ThinkKeyboardAddin.Entry.Dispatcher
             new Dictionary<String, Dictionary<String, CommandHandler>>
             {
                 {
-                    ThinkKeyboardAddin.PayloadTypes.KeyboardContractConstants.Get.ContractName,
+                    KeyboardContractConstants.Get.ContractName,
                     new Dictionary<string, CommandHandler>()
                     {
                         { KeyboardContractConstants.Get.CommandNameGetCapabilities, GetCapabilityCommand.Handle},
